@@ -1,0 +1,6 @@
+namespace FT
+{
+    public class BasePage : System.Web.UI.Page
+    {
+    }
+}

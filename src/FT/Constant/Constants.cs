@@ -1,0 +1,10 @@
+namespace FT.Constant
+{
+    public class Constants
+    {
+        public enum AddendumNoticeProducts
+        {
+            NetNetCM
+        }
+    }
+}
