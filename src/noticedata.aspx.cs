@@ -21,7 +21,7 @@ public partial class NoticeData : FT.BasePage, System.Web.SessionState.IRequires
     private string strfrmProduct = string.Empty;
     private string strNoticeId = string.Empty;
     private int intSegmentAllowed = -1;
-    private static string strProduct = string.Empty;
+    private string strProduct = string.Empty;
     private int intProductId = 0;
 
     protected void Page_Load(object sender, System.EventArgs e)

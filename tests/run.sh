@@ -48,6 +48,8 @@ check "no fields" INVALID_PARAMETERS "$(curl -s $U)"
 check "no Key" INVALID_PARAMETERS "$(get "UserID=U1&GroupId=G1&Type=1&Product=DIET")"
 check "wrong Key" INVALID_SESSION "$(get "UserID=U1&GroupId=G1&Key=K2&Type=1&Product=DIET")"
 check "other product" INVALID_SESSION "$(get "UserID=U1&GroupId=G1&Key=K1&Type=1&Product=TWS")"
+get "$S&Type=1" > /dev/null
+check "no Product after DIET" INVALID_SESSION "$(get "UserID=U1&GroupId=G1&Key=K1&Type=1")"
 
 echo "$passed passed, $failed failed"
 [ $failed = 0 ]
