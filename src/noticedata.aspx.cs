@@ -48,8 +48,7 @@ public partial class NoticeData : FT.BasePage, System.Web.SessionState.IRequires
                     string[] Params = strTempParam.Split('&');
                     foreach (string param in Params)
                     {
-                        string paramTemp = param.ToString();
-                        string[] p = paramTemp.Split('=');
+                        string[] p = param.Split('=');
                         nvcCollection.Add(p[0], p[1]);
                     }
                 }
@@ -73,7 +72,7 @@ public partial class NoticeData : FT.BasePage, System.Web.SessionState.IRequires
                 {
                     // A value that does not parse sets the field to 0, not the default -1. Only an
                     // absent or empty value keeps -1.
-                    Int32.TryParse(Convert.ToString(nvcCollection["SegmentAllowed"]).Trim(), out intSegmentAllowed); ;
+                    Int32.TryParse(Convert.ToString(nvcCollection["SegmentAllowed"]).Trim(), out intSegmentAllowed);
                 }
 
                 if (nvcCollection["Product"] != null)
@@ -194,7 +193,7 @@ public partial class NoticeData : FT.BasePage, System.Web.SessionState.IRequires
                     // action-on-reject, log-off message, show-checkbox and checkbox-label lists as
                     // stored. With an ID list of "4|7|9", the reply starts
                     // "3~Accept|Reject~4|7|9~".
-                    getUserAddendumNotices = string.Concat(new string[19] { noticeCount, "~", strAcceptButtonText, "|", strRejectButtonText, "~", Convert.ToString(resultDataTable.Rows[0]["Notice ID List"]), "~", Convert.ToString(resultDataTable.Rows[0]["Notice Title List"]), "~", Convert.ToString(resultDataTable.Rows[0]["Notice List"]), "~",Convert.ToString(resultDataTable.Rows[0]["ActionOnRejectList"]),"~",Convert.ToString(resultDataTable.Rows[0]["LogOffMessageList"]),"~",Convert.ToString(resultDataTable.Rows[0]["ShowCheckBoxList"]),"~",Convert.ToString(resultDataTable.Rows[0]["CheckBoxLabelList"]) });
+                    getUserAddendumNotices = string.Concat(new string[] { noticeCount, "~", strAcceptButtonText, "|", strRejectButtonText, "~", Convert.ToString(resultDataTable.Rows[0]["Notice ID List"]), "~", Convert.ToString(resultDataTable.Rows[0]["Notice Title List"]), "~", Convert.ToString(resultDataTable.Rows[0]["Notice List"]), "~",Convert.ToString(resultDataTable.Rows[0]["ActionOnRejectList"]),"~",Convert.ToString(resultDataTable.Rows[0]["LogOffMessageList"]),"~",Convert.ToString(resultDataTable.Rows[0]["ShowCheckBoxList"]),"~",Convert.ToString(resultDataTable.Rows[0]["CheckBoxLabelList"]) });
                 }
             }
             response = getUserAddendumNotices;
