@@ -169,7 +169,7 @@ public partial class NoticeData : FT.BasePage, System.Web.SessionState.IRequires
         // reply string, so both branches must produce the same format for the client.
         if (ConfigurationManager.AppSettings["ADDENDUM_NOTICE_POPDISPLAY_FLAG"] == null || Convert.ToString(ConfigurationManager.AppSettings["ADDENDUM_NOTICE_POPDISPLAY_FLAG"]) == "ON")
         {
-            GenericResponse objDataSetGenResponse = objAddendum.GetAccepetdNoticeStatus(intSegmentAllowed);
+            GenericResponse objDataSetGenResponse = objAddendum.GetAcceptedNoticeStatus(intSegmentAllowed);
             string getUserAddendumNotices = "0";
             if (objDataSetGenResponse.ResponseStatus && objDataSetGenResponse.ResponseDataset != null)
             {

@@ -19,7 +19,7 @@ namespace FT.GenericBL
         // One row: each column the pending notices' values joined with '|', in notice_id order.
         // A notice is pending for the segments that share a bit with intSegmentAllowed until this
         // user accepts it (status 1).
-        public GenericResponse GetAccepetdNoticeStatus(int intSegmentAllowed)
+        public GenericResponse GetAcceptedNoticeStatus(int intSegmentAllowed)
         {
             GenericResponse objGenResponse = new GenericResponse();
             try
@@ -46,7 +46,7 @@ namespace FT.GenericBL
             }
             catch (Exception ex)
             {
-                ErrorLog.WriteLog("AddedumNotice", "GetAccepetdNoticeStatus", GenericConfigManager.EXCEPTION_STACKTRACE_STATUS, ex);
+                ErrorLog.WriteLog("AddedumNotice", "GetAcceptedNoticeStatus", GenericConfigManager.EXCEPTION_STACKTRACE_STATUS, ex);
             }
             return objGenResponse;
         }
@@ -54,7 +54,7 @@ namespace FT.GenericBL
         // The finished reply: count~accept|reject~then the seven lists, or "0" when none could be read.
         public GenericResponse GetUserAddendumAndNoticesString(int intSegmentAllowed)
         {
-            GenericResponse objGenResponse = GetAccepetdNoticeStatus(intSegmentAllowed);
+            GenericResponse objGenResponse = GetAcceptedNoticeStatus(intSegmentAllowed);
             objGenResponse.ResponseString = "0";
             if (objGenResponse.ResponseStatus && objGenResponse.ResponseDataset.Tables[0].Rows.Count > 0)
             {
