@@ -188,7 +188,7 @@ public partial class NoticeData : FT.BasePage, System.Web.SessionState.IRequires
                     {
                         noticeCount = Convert.ToString(resultDataTable.Rows[0]["Notice ID List"]).Split('|').Length.ToString();
                     }
-                    // The reply joins eight fields with "~": the notice count, the accept and
+                    // The reply joins nine fields with "~": the notice count, the accept and
                     // reject labels joined by "|", then the notice ID, title, text,
                     // action-on-reject, log-off message, show-checkbox and checkbox-label lists as
                     // stored. With an ID list of "4|7|9", the reply starts
